@@ -3,17 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using Telerik.Cms.Engine;
 using Telerik.Cms.Engine.Security;
-using Telerik.Framework;
-using Telerik.Framework.Configuration;
 using Telerik.Libraries;
 using Telerik.Security;
 using Telerik.Security.Permissions;
 using Telerik.Showcases.Configuration;
 using Telerik.Web.UI;
 using System.Drawing;
-using Telerik.Config;
-using Telerik.Framework.Data;
-using Telerik.Cms.Engine.Security.Data;
 
 namespace Telerik.Showcases
 {
@@ -87,15 +82,27 @@ namespace Telerik.Showcases
         
         #region Constructors
 
+        /// <summary>
+        /// Keeps the settings of every provider configured in the "telerik/showcases" section.
+        /// </summary>
+        static ShowcasesManager()
+        {
+            foreach (GenericContentElement element in ConfigHelper.Handler.GenericContentProviders)
+            {
+                contentSettings.Add(element.ProviderName, element);
+            }
+        }
+
         public ShowcasesManager()
             : base()
         {
-
+            this.settingsElement = contentSettings[this.ProviderName];
         }
 
         public ShowcasesManager(string providerName)
             : base(providerName)
         {
+            this.settingsElement = contentSettings[this.ProviderName];
         }
 
         #endregion

@@ -3,7 +3,6 @@ using Telerik.Showcases.Resources;
 using Telerik.Web;
 using Telerik.Showcases.WebControls.Public;
 using Telerik.Showcases.WebControls.Admin;
-using Telerik.Framework.Configuration;
 
 namespace Telerik.Showcases
 {

@@ -222,19 +222,19 @@ namespace Telerik.Showcases.WebControls.Admin
             switch (e.CommandName)
             {
                 case "Showcases":
-                    panel.Mode = ControlPanel.Modes.ContentView;
+                    panel.Mode = Admin.ControlPanel.Modes.ContentView;
                     return;
 
                 case "Categories":
-                    panel.Mode = ControlPanel.Modes.CategoriesView;
+                    panel.Mode = Admin.ControlPanel.Modes.CategoriesView;
                     return;
 
                 case "Tags":
-                    panel.Mode = ControlPanel.Modes.TagsView;
+                    panel.Mode = Admin.ControlPanel.Modes.TagsView;
                     return;
 
                 case "Permissions":
-                    panel.Mode = ControlPanel.Modes.PermissionsView;
+                    panel.Mode = Admin.ControlPanel.Modes.PermissionsView;
                     return;
 
             }

@@ -34,12 +34,12 @@ namespace Telerik.Showcases.WebControls.Admin
         }
 
         /// <summary>
-        /// providerName is not passed to the new manager. The ShowcasesManager is also kept in a
+        /// The new manager works on the given provider. The ShowcasesManager is also kept in a
         /// field so its image helpers can be reached.
         /// </summary>
         protected override ContentManager InitializeManager(string providerName)
         {
-            this.showcaseManager = new ShowcasesManager();
+            this.showcaseManager = new ShowcasesManager(providerName);
             return this.showcaseManager;
         }
 
