@@ -117,12 +117,16 @@ namespace Telerik.Cms.Web.UI
         }
 
         /// <summary>
-        /// Builds the panel's controls anew.
+        /// Builds the panel's controls anew: at once while it is on a page, else when it is
+        /// next added to one.
         /// </summary>
         public virtual void Refresh()
         {
             this.ChildControlsCreated = false;
-            this.EnsureChildControls();
+            if (this.Page != null)
+            {
+                this.EnsureChildControls();
+            }
         }
     }
 }
