@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Web;
 using Telerik.Cms.Engine;
 
 namespace Telerik.Libraries
@@ -180,6 +181,42 @@ namespace Telerik.Libraries
                 }
             }
             image.Save(stream, ImageFormat.Png);
+        }
+    }
+
+    /// <summary>
+    /// Serves a library image at its Url plus the content extension, and a copy scaled to fit
+    /// 100 x 100 at its Url plus the thumbnail extension.
+    /// </summary>
+    public class ImageHandler : IHttpHandler
+    {
+        public bool IsReusable
+        {
+            get { return true; }
+        }
+
+        public void ProcessRequest(HttpContext context)
+        {
+            LibraryManager manager = new LibraryManager();
+            string name = VirtualPathUtility.GetFileName(context.Request.Path);
+            IContent image = manager.GetContent(new Guid(name.Substring(0, 36)));
+            if (image == null)
+            {
+                context.Response.StatusCode = 404;
+                return;
+            }
+            byte[] bytes = (byte[])image.Content;
+            if (name.EndsWith(manager.Provider.ThumbnailExtension))
+            {
+                using (Image original = Image.FromStream(new MemoryStream(bytes)))
+                {
+                    MemoryStream stream = new MemoryStream();
+                    ImagesHelper.SaveImageToStream(ImagesHelper.GenerateThumbnail(100, 100, original, true, true), stream, image.MimeType);
+                    bytes = stream.ToArray();
+                }
+            }
+            context.Response.ContentType = image.MimeType;
+            context.Response.BinaryWrite(bytes);
         }
     }
 }
