@@ -5,6 +5,9 @@ using System.Net.Http;
 using System.Text.RegularExpressions;
 using Xunit;
 
+// The tests share one example site and its store; they run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Telerik.Showcases.Tests
 {
     /// <summary>

@@ -70,6 +70,11 @@ namespace Telerik.Cms.Engine.WebControls.Admin
             protected set { this.editCnt = value; }
         }
 
+        private ContentProvider Provider
+        {
+            get { return ContentManager.Providers[this.manager.ProviderName]; }
+        }
+
         #endregion
 
         #region State
@@ -105,7 +110,7 @@ namespace Telerik.Cms.Engine.WebControls.Admin
                 panel.Refresh();
             }
             this.manager = this.InitializeManager(this.ProviderName);
-            string folder = VirtualPathUtility.GetDirectory(ContentManager.Providers[this.manager.ProviderName].CommandPanelTemplate);
+            string folder = VirtualPathUtility.GetDirectory(this.Provider.CommandPanelTemplate);
 
             switch (this.Mode)
             {
@@ -135,7 +140,7 @@ namespace Telerik.Cms.Engine.WebControls.Admin
                 case Modes.PreviewView:
                     IContent content = this.manager.GetStagedContent(this.itemId);
                     StringBuilder html = new StringBuilder("<dl class=\"preview\">");
-                    foreach (string field in ContentManager.Providers[this.manager.ProviderName].MetaFields.Keys)
+                    foreach (string field in this.Provider.MetaFields.Keys)
                     {
                         html.AppendFormat("<dt>{0}</dt><dd>{1}</dd>", field, HttpUtility.HtmlEncode(Convert.ToString(content.GetMetaData(field))));
                     }
@@ -177,7 +182,7 @@ namespace Telerik.Cms.Engine.WebControls.Admin
         {
             IContent content = this.itemId == Guid.Empty ? null : this.manager.GetStagedContent(this.itemId);
             List<KeyValuePair<object, object>> rows = new List<KeyValuePair<object, object>>();
-            foreach (string field in ContentManager.Providers[this.manager.ProviderName].MetaFields.Keys)
+            foreach (string field in this.Provider.MetaFields.Keys)
             {
                 rows.Add(new KeyValuePair<object, object>(field, content == null ? null : content.GetMetaData(field)));
             }
@@ -235,7 +240,7 @@ namespace Telerik.Cms.Engine.WebControls.Admin
                         content = this.manager.CreateContent("text/html");
                         this.itemId = content.ID;
                     }
-                    IDictionary<string, MetaValueTypes> fields = ContentManager.Providers[this.manager.ProviderName].MetaFields;
+                    IDictionary<string, MetaValueTypes> fields = this.Provider.MetaFields;
                     foreach (RepeaterItem row in this.EditCnt.FindRequiredControl<Repeater>("metaFields").Items)
                     {
                         if (row.Visible)
