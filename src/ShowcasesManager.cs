@@ -64,11 +64,14 @@ namespace Telerik.Showcases
             {
                 if (securityRoots == null)
                 {
-                    securityRoots = new Dictionary<string, ISecured>(ContentManager.Providers.Count);
+                    // Filled before it is published, so a concurrent first reader never sees it
+                    // half built.
+                    Dictionary<string, ISecured> roots = new Dictionary<string, ISecured>(ContentManager.Providers.Count);
                     foreach (string providerName in contentSettings.Keys)
                     {
-                        securityRoots.Add(providerName, new GlobalPermissions(providerName));
+                        roots.Add(providerName, new GlobalPermissions(providerName));
                     }
+                    securityRoots = roots;
                 }
                 return securityRoots;
             }
@@ -186,13 +189,16 @@ namespace Telerik.Showcases
             // their own size.
             if (img.Width > 250)
             {
+                Image original = img;
                 img = ImagesHelper.GenerateThumbnail(width, height, img, true, true);
+                original.Dispose();
             }
 
             MemoryStream stream = new MemoryStream();
             ImagesHelper.SaveImageToStream(img, stream, content.MimeType);
+            img.Dispose();
 
-            content.Content = stream.GetBuffer();
+            content.Content = stream.ToArray();
             libraryManager.SaveContent(content);
         }
 

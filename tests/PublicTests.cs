@@ -54,6 +54,9 @@ namespace Telerik.Showcases.Tests
             {
                 Assert.Equal(screenshot.Groups[1].Value, screenshot.Groups[2].Value);
             }
+            string single = Site.Fetch(DetailOf(list, linked).Replace("?", "?mode=Item&"));
+            Assert.Contains("href=\"http://company.example/\">Company of " + linked + "</a>", single);
+            Assert.Contains("showcaseLogoPicture", single);
 
             detail = Site.Fetch(DetailOf(list, plain));
             Assert.DoesNotContain("companySiteLink", detail);

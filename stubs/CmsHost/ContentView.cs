@@ -1,7 +1,6 @@
 // Stand-in for the CMS host: its public view of the items of one content provider, as a list or
 // as one item in detail.
 using System;
-using System.Collections.Generic;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Telerik.Framework.Web;
@@ -50,9 +49,8 @@ namespace Telerik.Cms.Engine.WebControls
         protected abstract ContentManager CreateManger(string providerName);
 
         /// <summary>
-        /// The item named by "ItemID" in the query string is shown in detail in List mode and
-        /// alone through the list template in Item mode; with none, List mode lists the items
-        /// that match the filter.
+        /// The item named by "ItemID" in the query string is shown in detail, in either mode; with
+        /// none, List mode lists the items that match the filter and Item mode shows nothing.
         /// </summary>
         protected override void CreateChildControls()
         {
@@ -61,27 +59,21 @@ namespace Telerik.Cms.Engine.WebControls
             string id = this.Page.Request.QueryString["ItemID"];
             this.itemId = string.IsNullOrEmpty(id) ? Guid.Empty : new Guid(id);
 
-            if (this.BehaviorMode == BehaviorModes.List && this.itemId != Guid.Empty)
+            if (this.itemId != Guid.Empty)
             {
                 new FileTemplate(this.SingleItemTemplatePath).InstantiateIn(this);
                 this.SetItemMetadata(this, this.manager.GetStagedContent(this.itemId));
                 return;
             }
-
-            new FileTemplate(this.ItemListTemplatePath).InstantiateIn(this);
-            IList<IContent> items = this.manager.GetContent(this.CreateFilter());
             if (this.BehaviorMode == BehaviorModes.Item)
             {
-                items = new List<IContent>();
-                IContent item = this.manager.GetStagedContent(this.itemId);
-                if (item != null)
-                {
-                    items.Add(item);
-                }
+                return;
             }
+
+            new FileTemplate(this.ItemListTemplatePath).InstantiateIn(this);
             Repeater list = (Repeater)this.FindControl("itemsList");
             list.ItemDataBound += this.List_ItemDataBound;
-            list.DataSource = items;
+            list.DataSource = this.manager.GetContent(this.CreateFilter());
             list.DataBind();
         }
 

@@ -206,23 +206,21 @@ namespace Telerik.Showcases.WebControls.Admin
             {
                 string screenshotIDsStr = (string)content.GetMetaData("ScreenshotIDs");
                 string[] arr = screenshotIDsStr.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
-                // The filtered array is one shorter than the list, so the deleted ID must appear
-                // in it exactly once. For example, "a;b;c" minus b becomes "a;c".
-                string[] arrFiltered = new string[arr.Length - 1];
-                int count = 0;
+                // Every ID but the deleted one is kept; an ID no longer in the list changes nothing.
+                // For example, "a;b;c" minus b becomes "a;c".
+                List<string> arrFiltered = new List<string>(arr.Length);
                 string deletedImageId = pictureId.ToString();
                 foreach (string strId in arr)
                 {
                     if (strId != deletedImageId)
                     {
-                        arrFiltered[count] = strId;
-                        count++;
+                        arrFiltered.Add(strId);
                     }
                 }
 
                 
 
-                content.SetMetaData("ScreenshotIDs", string.Join(";", arrFiltered));
+                content.SetMetaData("ScreenshotIDs", string.Join(";", arrFiltered.ToArray()));
             }
             else
             {

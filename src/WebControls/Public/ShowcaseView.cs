@@ -102,10 +102,9 @@ namespace Telerik.Showcases.WebControls.Public
         {
             base.SetItemMetadata(itemContainer, contentItem);
 
-            // Logo-link branch: list mode with no selected item, or item mode. The detail branch
-            // below handles the rest, which includes list mode with a selected item.
-            if ((BehaviorMode == BehaviorModes.List && this.itemId == Guid.Empty) || 
-                BehaviorMode == BehaviorModes.Item)
+            // Logo-link branch: list mode with no selected item. The detail branch below handles
+            // the rest: item mode, and list mode with a selected item.
+            if (BehaviorMode == BehaviorModes.List && this.itemId == Guid.Empty)
             {
                 HyperLink imageLink = itemContainer.FindControl("imageLink") as HyperLink;
                 if (imageLink != null)
