@@ -118,12 +118,12 @@ namespace Telerik.Showcases.WebControls.Admin
             string[] providers = null;
             // The picker is filled only when more than one provider is configured. With one
             // provider, providers stays null and the list stays empty.
-            int tmp = ConfigHelper.Handler.GenericContentProviders.Count;
+            int providerCount = ConfigHelper.Handler.GenericContentProviders.Count;
 
-            if (tmp > 1)
+            if (providerCount > 1)
             {
                 int count = 0;
-                providers = new string[tmp];
+                providers = new string[providerCount];
                 foreach (GenericContentElement provider in ConfigHelper.Handler.GenericContentProviders)
                 {
                     // Only providers that pass the View check are listed. Slots for denied

@@ -55,7 +55,7 @@ namespace Telerik.Showcases.WebControls.Admin
             }
             if (content != null)
             {
-                Object tmpObj;
+                Object metaData;
 
                 // SCREENSHOTS
                 if (editContainer.ScreenshotsRepeater != null)
@@ -63,13 +63,13 @@ namespace Telerik.Showcases.WebControls.Admin
                     // ScreenshotIDs is a list of GUID strings separated by ';'. Uploads append
                     // ";id", so the list can start with ';'. RemoveEmptyEntries drops that empty
                     // entry.
-                    tmpObj = content.GetMetaData("ScreenshotIDs");
+                    metaData = content.GetMetaData("ScreenshotIDs");
 
-                    if (tmpObj != null)
+                    if (metaData != null)
                     {
-                        string id = (string)tmpObj;
+                        string ids = (string)metaData;
 
-                        string[] arr = id.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] arr = ids.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
                         List<IContent> list = new List<IContent>();
                         foreach (string strId in arr)
                         {
@@ -116,12 +116,12 @@ namespace Telerik.Showcases.WebControls.Admin
 
                 if (editContainer.LogoImage != null && editContainer.DeleteImage != null)
                 {
-                    tmpObj = content.GetMetaData("LogoID");
-                    if (tmpObj != null)
+                    metaData = content.GetMetaData("LogoID");
+                    if (metaData != null)
                     {
                         // LogoID is stored as a Guid, not a string. After a logo delete it holds
                         // Guid.Empty, which takes this branch instead of the null one.
-                        Guid pictureId = (Guid)tmpObj;
+                        Guid pictureId = (Guid)metaData;
                         IContent image = showcaseManager.LManager.GetContent(pictureId);
 
                         if (image != null)
@@ -166,9 +166,9 @@ namespace Telerik.Showcases.WebControls.Admin
             {
                 // Logo and screenshot IDs are edited through their own controls, so their raw rows
                 // are hidden from the generic metadata list.
-                string tmpStr = ((KeyValuePair<object, object>)e.Item.DataItem).Key.ToString();
-                if (tmpStr == "LogoID" ||
-                    tmpStr == "ScreenshotIDs")
+                string key = ((KeyValuePair<object, object>)e.Item.DataItem).Key.ToString();
+                if (key == "LogoID" ||
+                    key == "ScreenshotIDs")
                 {
                     e.Item.Visible = false;
                 }
@@ -242,11 +242,11 @@ namespace Telerik.Showcases.WebControls.Admin
                 IContent content = e.Row.DataItem as IContent;
                 bool visible = true;
                 // An entry without "Visible" metadata counts as visible.
-                object tmpObj = content.GetMetaData("Visible");
+                object metaData = content.GetMetaData("Visible");
 
-                if (tmpObj != null)
+                if (metaData != null)
                 {
-                    visible = (bool)tmpObj;
+                    visible = (bool)metaData;
                 }
 
                 if (!visible)
@@ -300,9 +300,9 @@ namespace Telerik.Showcases.WebControls.Admin
         /// <summary>
         /// Visibility is written to the staged content and saved right away.
         /// </summary>
-        private void ChangeVisibility(Guid testimonialId, bool visible)
+        private void ChangeVisibility(Guid showcaseId, bool visible)
         {
-            IContent content = this.manager.GetStagedContent(testimonialId);
+            IContent content = this.manager.GetStagedContent(showcaseId);
             if (visible)
             {
                 content.SetMetaData("Visible", true);

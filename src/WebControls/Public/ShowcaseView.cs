@@ -111,11 +111,11 @@ namespace Telerik.Showcases.WebControls.Public
                 {
                     // The logo is hidden when the ID is missing, empty or points to no library
                     // item; each of the three cases needs its own Visible = false.
-                    object logoUrl = contentItem.GetMetaData("LogoID");
-                    if (logoUrl != null)
+                    object logoId = contentItem.GetMetaData("LogoID");
+                    if (logoId != null)
                     {
                         // Direct unboxing; the metadata must hold a Guid, or this throws.
-                        Guid imageID = (Guid)logoUrl;
+                        Guid imageID = (Guid)logoId;
 
                         if (imageID != Guid.Empty)
                         {
