@@ -168,8 +168,7 @@ namespace Telerik.Showcases
             }
 
             ILibrary library = EnsureLibraryForModule();
-            Guid id = this.LManager.UploadFile(bytes, imageName, file.GetExtension(), file.ContentType, file.ContentLength, library, overwrite).ID;
-            return id;
+            return this.LManager.UploadFile(bytes, imageName, file.GetExtension(), file.ContentType, file.ContentLength, library, overwrite).ID;
         }
 
         /// <summary>

@@ -149,8 +149,7 @@ namespace Telerik.Showcases.WebControls.Admin
                 return;
             }
 
-            ControlPanel controlPanel = (ControlPanel)base.ControlPanel;
-            controlPanel.ProviderName = providerName;
+            base.ControlPanel.ProviderName = providerName;
             container = new Container(this);
             // A set ItemTemplatePath takes precedence over the provider's template. The template
             // must contain every control the Container looks up by ID.

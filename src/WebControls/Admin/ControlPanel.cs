@@ -30,7 +30,7 @@ namespace Telerik.Showcases.WebControls.Admin
         protected override void InitializeEditContainer()
         {
             editContainer = new EditContainer(this);
-            this.EditCnt = (EditorContainer)editContainer;
+            this.EditCnt = editContainer;
         }
 
         /// <summary>

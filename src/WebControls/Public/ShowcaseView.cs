@@ -124,8 +124,7 @@ namespace Telerik.Showcases.WebControls.Public
                             {
                                 // The item URL alone does not serve the file; the provider's
                                 // content extension is appended.
-                                string imgUrl = image.Url + showcasesManager.LManager.Provider.ContentExtension;
-                                imageLink.ImageUrl = imgUrl;
+                                imageLink.ImageUrl = image.Url + showcasesManager.LManager.Provider.ContentExtension;
 
                             }
                             else
